@@ -1,0 +1,12 @@
+/*
+ * Concrete augmenter component for EasyAR; it adds nothing to AugmenterBaseBehaviour.
+ */
+using UnityEngine;
+
+namespace EasyAR
+{
+    public class AugmenterBehaviour : AugmenterBaseBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Concrete image target component; all behaviour comes from ImageTargetBaseBehaviour.
+ */
+using UnityEngine;
+
+namespace EasyAR
+{
+    public class ImageTargetBehaviour : ImageTargetBaseBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Concrete reality plane component; all behaviour comes from RealityPlaneBaseBehaviour.
+ */
+using UnityEngine;
+
+namespace EasyAR
+{
+    public class RealityPlaneBehaviour : RealityPlaneBaseBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Concrete video player component; all behaviour comes from VideoPlayerBaseBehaviour.
+ */
+using UnityEngine;
+
+namespace EasyAR
+{
+    public class VideoPlayerBehaviour : VideoPlayerBaseBehaviour
+    {
+
+    }
+}

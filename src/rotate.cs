@@ -1,0 +1,161 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class rotate : MonoBehaviour
+{
+    public GameObject hotpointA;
+    public GameObject hotpointB;
+    public GameObject inside;
+    public GameObject plane;
+    public GameObject guizi;
+    public AudioSource soundA;
+    public AudioSource soundB;
+    private string TXTA = "1939年6月，浙西特委机关办公地址迁至莫干山庾村。";
+
+    public Transform _camera;
+    public Transform _transPlayer;
+    private main _main;
+    private Animation _nongminA;
+    private Animation _nongminB;
+    private Animation _aniPlayer;
+    private Vector3 _vec3Target;
+    private Vector3 _start;
+    private int _playerStatus;
+    private Vector3 _vec3;
+    private CharacterController _playerControl;
+    private EasyAR.VideoPlayerBehaviour player;
+    public GUIStyle SubtitleStyle;
+    private Touch oldTouch1;
+    private Touch oldTouch2;
+
+    private void OnEnable()
+    {
+        _main =(main)GameObject.FindObjectOfType(typeof(main));
+        guizi.SetActive(false);
+        inside.SetActive(false);
+        plane.SetActive(true);
+        StartCoroutine(WaitAndPrint(2.5f));
+    }
+    void Update()
+    {
+        if (plane.activeInHierarchy == false)
+        {
+            if (soundA.isPlaying)
+            {
+                TXTA = "1939年6月，浙西特委机关办公地址迁至莫干山庾村。";
+                inside.SetActive(false);
+                if (Input.touchCount <= 0)
+                    return;
+                if (Input.touchCount == 1)
+                {
+                    Touch oneTouch = Input.GetTouch(0);
+                    Vector2 oneTouchDetal = oneTouch.deltaPosition;
+                    guizi.transform.Rotate(Vector3.down * oneTouchDetal.x, Space.World);
+                    return;
+                }
+                Touch tempOldTouch1 = Input.GetTouch(0);
+                Touch tempOldTouch2 = Input.GetTouch(1);
+                if (tempOldTouch2.phase == TouchPhase.Began)
+                {
+                    oldTouch2 = tempOldTouch2;
+                    oldTouch1 = tempOldTouch1;
+                    return;
+                }
+                float oldDistance = Vector2.Distance(oldTouch1.position, oldTouch2.position);
+                float newDistance = Vector2.Distance(tempOldTouch1.position, tempOldTouch2.position);
+                float deltaDistance = newDistance - oldDistance;
+                float scale = deltaDistance / 100;
+
+                Vector3 v3 = guizi.transform.localScale;
+                oldTouch1 = tempOldTouch1;
+                oldTouch2 = tempOldTouch2;
+            }
+            else
+            {
+                if (inside.activeInHierarchy == false)
+                {
+                    inside.SetActive(true);
+                    guizi.SetActive(false);
+                    player = inside.GetComponent<EasyAR.VideoPlayerBehaviour>();
+                    Debug.Log("Aloop=" + player.EnableLoop);
+                }
+
+                if (Input.GetMouseButtonDown(0))
+                {
+                    Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                    RaycastHit hit;
+                    if (Physics.Raycast(ray, out hit))
+                    {
+                        if (hit.collider.gameObject.name == "meeting")
+                        {
+                            hotpointB.SetActive(false);
+                            TXTA = string.Empty;
+                            Debug.Log("meeting");
+                            player.Stop();
+                            player.Path = "inside.mp4";
+                            player.Storage = EasyAR.StorageType.Assets;
+                            Debug.Log("loop=" + player.EnableLoop);
+                            player.Open();
+                            player.EnableLoop = false;
+                            player.Play();
+                        }
+                        if (hit.collider.gameObject.name == "secret")
+                        {
+                            TXTA = string.Empty;
+                            hotpointA.SetActive(false);
+                            Debug.Log("secret");
+                            player.Stop();
+                            player.Path = "secret.mp4";
+                            player.Storage = EasyAR.StorageType.Assets;
+                            Debug.Log("loop=" + player.EnableLoop);
+                            player.Open();
+                            player.EnableLoop = false;
+                            player.Play();
+                        }
+                    }
+
+                }
+                if (player.Play() == false)
+                {
+                    hotpointA.SetActive(true);
+                    hotpointB.SetActive(true);
+                }
+            }
+            
+        }
+    }
+    private void PlayerMove(float speed)
+    {
+        if (Mathf.Abs(Vector3.Distance(_transPlayer.position, _camera.position)) >= 3.1f)
+        {
+            _vec3 = Vector3.ClampMagnitude(_vec3Target - _transPlayer.position, speed);
+            _transPlayer.position = Vector3.MoveTowards(_transPlayer.position, _camera.position, Time.deltaTime * speed);
+        }
+    }
+    private void OnGUI()
+    {
+        if (_main.zhimu)
+        {
+            GUI.Label(new Rect(Screen.width * 0.5f, Screen.height * 0.9f, 0, 20), TXTA, SubtitleStyle);
+        }
+    }
+
+    IEnumerator WaitAndPrint(float waitTime)
+    {
+        yield return new WaitForSeconds(waitTime);
+        guizi.SetActive(true);
+        _main = (main)GameObject.FindObjectOfType(typeof(main));
+        _start = _transPlayer.position;
+        _vec3Target = _camera.position;
+        player = inside.GetComponent<EasyAR.VideoPlayerBehaviour>();
+        player.Stop();
+        player.Path = "inside1.mp4";
+        player.Storage = EasyAR.StorageType.Assets;
+        Debug.Log("loop=" + player.EnableLoop);
+        player.Open();
+        player.EnableLoop = false;
+        player.Play();
+        plane.SetActive(false);
+    }
+}
