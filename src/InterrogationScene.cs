@@ -8,7 +8,7 @@ public class InterrogationScene : MonoBehaviour
     public GameObject InterrogatorModel;
 
     public GameObject plane;
-    private main _main;
+    private MainController _main;
     public GameObject guizi;
     public AudioSource soundA;
     public AudioSource soundB;
@@ -27,7 +27,7 @@ public class InterrogationScene : MonoBehaviour
         InterrogatorModel.SetActive(false);
         hotpoint.SetActive(false);
         plane.SetActive(true);
-        _main = (main)GameObject.FindObjectOfType(typeof(main));
+        _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
         StartCoroutine(WaitAndPrint(2.5f));
     }
     // Update is called once per frame
@@ -80,7 +80,7 @@ public class InterrogationScene : MonoBehaviour
         guizi.SetActive(true);
         _guizi = guizi.GetComponent<Animation>();
         _xiebo = InterrogatorModel.GetComponent<Animation>();
-        _main = (main)GameObject.FindObjectOfType(typeof(main));
+        _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
         plane.SetActive(false);
     }
 }

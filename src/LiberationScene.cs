@@ -11,7 +11,7 @@ public class LiberationScene : MonoBehaviour
     public GameObject plane;
     public GUIStyle SubtitleStyle;
     private string TXTA = "1949年5月2日和3日，武康县和德清县分别召开解放大会，庆祝解放。";
-    private main _main;
+    private MainController _main;
     private EasyAR.VideoPlayerBehaviour player;
     // Start is called before the first frame update
     void Start()
@@ -24,7 +24,7 @@ public class LiberationScene : MonoBehaviour
         VideoTarget.SetActive(false);
         hotpoint.SetActive(false);
         plane.SetActive(true);
-        _main = (main)GameObject.FindObjectOfType(typeof(main));
+        _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
         StartCoroutine(WaitAndPrint(2.5f));
     }
 
