@@ -15,7 +15,7 @@ public class rotate : MonoBehaviour
 
     public Transform _camera;
     public Transform _transPlayer;
-    private main _main;
+    private MainController _main;
     private Animation _nongminA;
     private Animation _nongminB;
     private Animation _aniPlayer;
@@ -31,7 +31,7 @@ public class rotate : MonoBehaviour
 
     private void OnEnable()
     {
-        _main =(main)GameObject.FindObjectOfType(typeof(main));
+        _main =(MainController)GameObject.FindObjectOfType(typeof(MainController));
         guizi.SetActive(false);
         inside.SetActive(false);
         plane.SetActive(true);
@@ -68,6 +68,7 @@ public class rotate : MonoBehaviour
                 float scale = deltaDistance / 100;
 
                 Vector3 v3 = guizi.transform.localScale;
+                guizi.transform.localScale = new Vector3(v3.x + scale, v3.y + scale, v3.z + scale);
                 oldTouch1 = tempOldTouch1;
                 oldTouch2 = tempOldTouch2;
             }
@@ -145,7 +146,7 @@ public class rotate : MonoBehaviour
     {
         yield return new WaitForSeconds(waitTime);
         guizi.SetActive(true);
-        _main = (main)GameObject.FindObjectOfType(typeof(main));
+        _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
         _start = _transPlayer.position;
         _vec3Target = _camera.position;
         player = inside.GetComponent<EasyAR.VideoPlayerBehaviour>();

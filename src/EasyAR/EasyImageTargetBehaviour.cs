@@ -109,7 +109,7 @@ namespace EasyAR
 				HideObjectsA(MainController.corrent);
 				Debug.Log("hide"+MainController.corrent);
 			}
-			ShowObjects (transform);
+			ShowObjectsA (transform);
 			Debug.Log (transform);
 			Debug.Log ("Found: " + Target.Id);
 		}
