@@ -318,6 +318,7 @@ public static class Program
         meeting._transPlayer = meeting.guizi.transform;
         meeting._camera = camera.transform;
         meeting.inside = Video("inside", s, ("inside1.mp4", 6), ("inside.mp4", 5), ("secret.mp4", 5));
+        s.parent.gameObject.GetComponent<EasyImageTargetBehaviour>().inside = meeting.inside;
         meeting.hotpointA = Marker("hotpointA", s, -2, 2);
         meeting.hotpointB = Marker("hotpointB", s, 2, 2);
         Box("secret", s, -2, 0.5f, 2);

@@ -128,7 +128,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException);
+                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
             }
         }
     }
