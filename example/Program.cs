@@ -293,10 +293,9 @@ public static class Program
         interrogation.soundA = Sound("soundA", s, 8);
         interrogation.soundB = Sound("soundB", s, 5);
         interrogation.SubtitleStyle = new GUIStyle();
-        laotie arm = Add<laotie>("arm", s, 2, 1, -2);
-        Collider trigger = arm.gameObject.AddComponent<Collider>();
-        trigger.size = new Vector3(0.5f, 0.5f, 0.5f);
+        Collider trigger = Box("arm", s, 2, 1, -2, 0.5f);
         trigger.isTrigger = true;
+        laotie arm = trigger.gameObject.AddComponent<laotie>();
         arm.iron = Make("iron", s, -2, 1, -2).transform;
         arm.hand = Make("hand", arm.iron);
         Box("laotie", s, 4, 1, -2, 0.3f);

@@ -87,9 +87,9 @@ namespace UnityEngine
             building = true;
             levels[name]();
             building = false;
-            foreach (Component c in components.ToList().Where(c => c.gameObject.activeInHierarchy))
+            foreach (Component c in components.ToList())
             {
-                c.Enable();
+                c.Refresh();
             }
         }
 

@@ -78,14 +78,7 @@ namespace UnityEngine
             }
             foreach (Component c in transform.Subtree().SelectMany(t => t.gameObject.components).ToList())
             {
-                if (c.gameObject.activeInHierarchy)
-                {
-                    c.Enable();
-                }
-                else
-                {
-                    c.Disable();
-                }
+                c.Refresh();
             }
         }
     }
@@ -97,7 +90,20 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        internal void Enable()
+        /// <summary>Enables the component when its object is active in the hierarchy, else disables it.</summary>
+        internal void Refresh()
+        {
+            if (gameObject.activeInHierarchy)
+            {
+                Enable();
+            }
+            else
+            {
+                Disable();
+            }
+        }
+
+        void Enable()
         {
             if (enabled)
             {
@@ -112,7 +118,7 @@ namespace UnityEngine
             Application.Call(this, "OnEnable");
         }
 
-        internal void Disable()
+        void Disable()
         {
             if (!enabled)
             {

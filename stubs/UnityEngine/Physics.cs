@@ -53,7 +53,7 @@ namespace UnityEngine
     {
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<Collider> Active() => Application.components.OfType<Collider>().Where(c => c.gameObject.activeInHierarchy).ToList();
+        static List<Collider> Active() => Application.components.OfType<Collider>().Where(c => c.gameObject.activeInHierarchy).ToList();
 
         /// <summary>The nearest collider on an active object that the ray hits.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
@@ -74,9 +74,10 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter to a trigger's object when another collider starts to overlap it.</summary>
         internal static void Step()
         {
-            foreach (Collider trigger in Active().Where(c => c.isTrigger))
+            List<Collider> active = Active();
+            foreach (Collider trigger in active.Where(c => c.isTrigger))
             {
-                foreach (Collider other in Active().Where(c => c != trigger))
+                foreach (Collider other in active.Where(c => c != trigger))
                 {
                     if (!trigger.Overlaps(other))
                     {
