@@ -64,7 +64,9 @@ public class doctor : MonoBehaviour {
 								TXTA = "1927年5月，王仲劬在自己诊所内宣誓入党，成为德清历史上第一名中共党员.";
 								if (Input.GetMouseButtonDown (0)) {
 										_rayMouseMove = _camPlayer.ScreenPointToRay (Input.mousePosition);
-										_planePlayer.Raycast (_rayMouseMove, out _fDistMouseMove);
+										if (!_planePlayer.Raycast (_rayMouseMove, out _fDistMouseMove)) {
+												return;
+										}
 										_vec3Target = _rayMouseMove.GetPoint (_fDistMouseMove);
 										// Keeps the character's own height in the look point, so
 										// it turns only about the vertical axis.

@@ -55,7 +55,7 @@ public class level1 : MonoBehaviour {
 		{
 			currentIndex++;			//下一帧
 			time = 0;				//时间置零
-			if (currentIndex>=(sum - 1))
+			if (currentIndex>=sum)
 			{
 				currentIndex=0;
 			}
