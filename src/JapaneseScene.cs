@@ -62,8 +62,7 @@ public class JapaneseScene : MonoBehaviour {
 					Ray ray=Camera.main.ScreenPointToRay(Input.mousePosition);
 					RaycastHit hit;
 					if (Physics.Raycast(ray,out hit)){
-						GameObject objectCube=hit.collider.gameObject;
-						if (objectCube.name=="helm"){
+						if (hit.collider.gameObject.name=="helm"){
 							guizi.SetActive(true);
 							_aniPlayer = guizi.GetComponent<Animation>();
 							// _start is applied as a local position, while the look point is
@@ -149,7 +148,7 @@ public class JapaneseScene : MonoBehaviour {
 		_nongminA=nongminA.GetComponent<Animation>();
 		_nongminB=nongminB.GetComponent<Animation>();
 		// The walk target is captured once, as nongminB's world position at this moment.
-		_vec3Target = nongminB.gameObject.transform.position;
+		_vec3Target = nongminB.transform.position;
 		plane.SetActive (false);
 	}
 }

@@ -87,8 +87,7 @@ public class doctor : MonoBehaviour {
 										Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 										RaycastHit hit;
 										if (Physics.Raycast (ray, out hit)) {
-												GameObject objectCube = hit.collider.gameObject;
-												if (objectCube.name == "flag") {
+												if (hit.collider.gameObject.name == "flag") {
 														_vec3Target = _start;
 														_transPlayer.LookAt (new Vector3 (_vec3Target.x, _transPlayer.position.y, _vec3Target.z));
 														// The first flag tap walks back to _start; once that

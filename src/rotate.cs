@@ -49,9 +49,7 @@ public class rotate : MonoBehaviour
                     return;
                 if (Input.touchCount == 1)
                 {
-                    Touch oneTouch = Input.GetTouch(0);
-                    Vector2 oneTouchDetal = oneTouch.deltaPosition;
-                    guizi.transform.Rotate(Vector3.down * oneTouchDetal.x, Space.World);
+                    guizi.transform.Rotate(Vector3.down * Input.GetTouch(0).deltaPosition.x, Space.World);
                     return;
                 }
                 Touch tempOldTouch1 = Input.GetTouch(0);

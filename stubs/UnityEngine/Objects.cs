@@ -44,7 +44,6 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         /// <summary>The first active object with that name, in creation order.</summary>
