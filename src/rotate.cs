@@ -52,23 +52,23 @@ public class rotate : MonoBehaviour
                     guizi.transform.Rotate(Vector3.down * Input.GetTouch(0).deltaPosition.x, Space.World);
                     return;
                 }
-                Touch tempOldTouch1 = Input.GetTouch(0);
-                Touch tempOldTouch2 = Input.GetTouch(1);
-                if (tempOldTouch2.phase == TouchPhase.Began)
+                Touch newTouch1 = Input.GetTouch(0);
+                Touch newTouch2 = Input.GetTouch(1);
+                if (newTouch2.phase == TouchPhase.Began)
                 {
-                    oldTouch2 = tempOldTouch2;
-                    oldTouch1 = tempOldTouch1;
+                    oldTouch2 = newTouch2;
+                    oldTouch1 = newTouch1;
                     return;
                 }
                 float oldDistance = Vector2.Distance(oldTouch1.position, oldTouch2.position);
-                float newDistance = Vector2.Distance(tempOldTouch1.position, tempOldTouch2.position);
+                float newDistance = Vector2.Distance(newTouch1.position, newTouch2.position);
                 float deltaDistance = newDistance - oldDistance;
                 float scale = deltaDistance / 100;
 
                 Vector3 v3 = guizi.transform.localScale;
                 guizi.transform.localScale = new Vector3(v3.x + scale, v3.y + scale, v3.z + scale);
-                oldTouch1 = tempOldTouch1;
-                oldTouch2 = tempOldTouch2;
+                oldTouch1 = newTouch1;
+                oldTouch2 = newTouch2;
             }
             else
             {
