@@ -28,7 +28,7 @@ public class InterrogationScene : MonoBehaviour
         hotpoint.SetActive(false);
         plane.SetActive(true);
         _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
-        StartCoroutine(WaitAndPrint(2.5f));
+        StartCoroutine(WaitAndSetUp(2.5f));
     }
     // Update is called once per frame
     void Update()
@@ -73,7 +73,7 @@ public class InterrogationScene : MonoBehaviour
             GUI.Label(new Rect(Screen.width * 0.5f, Screen.height * 0.9f, 0, 20), TXTA, SubtitleStyle);
         }
     }
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndSetUp(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         InterrogatorModel.SetActive(true);

@@ -43,7 +43,7 @@ public class JapaneseScene : MonoBehaviour {
 		guizi.SetActive (false);
 		plane.SetActive (true);
 		_main = FindObjectOfType(typeof(MainController)) as MainController;
-		StartCoroutine(WaitAndPrint(2.5f));
+		StartCoroutine(WaitAndSetUp(2.5f));
 	}
 
 
@@ -52,7 +52,7 @@ public class JapaneseScene : MonoBehaviour {
 			if (soundA.isPlaying) {
 				hotpoint.SetActive (false);
 				TXTA="1939年—1941年，中共武德县工委组织洛舍、庾村等地青年组建土枪队，积极开展抗日救亡活动。";
-				// guizi stays hidden for as long as soundA plays, even though WaitAndPrint
+				// guizi stays hidden for as long as soundA plays, even though WaitAndSetUp
 				// activated it.
 				guizi.SetActive(false);
 
@@ -135,7 +135,7 @@ public class JapaneseScene : MonoBehaviour {
 			SetPlayerStatus (PLAYER_DEAD);
 		}
 	}
-	IEnumerator WaitAndPrint(float waitTime) {
+	IEnumerator WaitAndSetUp(float waitTime) {
 		yield return new WaitForSeconds(waitTime);
 		nongminA.SetActive (true);
 		nongminB.SetActive (true);

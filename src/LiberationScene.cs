@@ -25,7 +25,7 @@ public class LiberationScene : MonoBehaviour
         hotpoint.SetActive(false);
         plane.SetActive(true);
         _main = (MainController)GameObject.FindObjectOfType(typeof(MainController));
-        StartCoroutine(WaitAndPrint(2.5f));
+        StartCoroutine(WaitAndSetUp(2.5f));
     }
 
     // Update is called once per frame
@@ -75,7 +75,7 @@ public class LiberationScene : MonoBehaviour
             GUI.Label(new Rect(Screen.width * 0.5f, Screen.height * 0.9f, 0, 20), TXTA, SubtitleStyle);
         }
     }
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndSetUp(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         VideoTarget.SetActive(true);

@@ -22,7 +22,7 @@ public class doctor : MonoBehaviour {
 	public Transform _transPlayer;
 	/// <summary>
 	/// Set when a walk back to _start completes; later flag taps skip the walk and go straight to
-	/// fashi. It is cleared whenever WaitAndPrint finishes.
+	/// fashi. It is cleared whenever WaitAndSetUp finishes.
 	/// </summary>
 	bool _isRESET;
 	Ray _rayMouseMove;
@@ -50,11 +50,11 @@ public class doctor : MonoBehaviour {
 		hotpoint.SetActive (false);
 		plane.SetActive (true);
 		_main = FindObjectOfType(typeof(MainController)) as MainController;
-		StartCoroutine(WaitAndPrint(2f));
+		StartCoroutine(WaitAndSetUp(2f));
 	}
 
 	void Update(){
-		// Nothing is interactive until WaitAndPrint hides the plane, which is also when _aniPlayer
+		// Nothing is interactive until WaitAndSetUp hides the plane, which is also when _aniPlayer
 		// and _planePlayer are assigned.
 		if (plane.activeInHierarchy == false) {
 						if (soundA.isPlaying) {
@@ -186,7 +186,7 @@ public class doctor : MonoBehaviour {
 	/// start position and tap plane. It sets the current position as the target, so the character
 	/// begins idle where it stands.
 	/// </summary>
-	IEnumerator WaitAndPrint(float waitTime) {
+	IEnumerator WaitAndSetUp(float waitTime) {
 		yield return new WaitForSeconds(waitTime);
 		plane.SetActive (false);
 		doctorW.SetActive (true);

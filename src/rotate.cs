@@ -35,7 +35,7 @@ public class rotate : MonoBehaviour
         guizi.SetActive(false);
         inside.SetActive(false);
         plane.SetActive(true);
-        StartCoroutine(WaitAndPrint(2.5f));
+        StartCoroutine(WaitAndSetUp(2.5f));
     }
     void Update()
     {
@@ -140,7 +140,7 @@ public class rotate : MonoBehaviour
         }
     }
 
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndSetUp(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         guizi.SetActive(true);
