@@ -24,7 +24,7 @@ public class JapaneseScene : MonoBehaviour {
 	Vector3 _vec3Target;
 	Vector3 _start;
 	int _playerStatus;
-	Vector3 _vec3;
+	Vector3 _vec3Step;
 	const int PLAYER_IDLE=0;
 	const int PLAYER_WALK=1;
 	const int PLAYER_DEAD=2;
@@ -129,8 +129,8 @@ public class JapaneseScene : MonoBehaviour {
 		// moves; after 39 steps it is 6.05, so dead starts. In the PLAYER_DEAD state, FixedUpdate
 		// no longer calls this method, so the crossfade starts only once.
 		if (Mathf.Abs (Vector3.Distance (_transPlayer.position, _vec3Target)) >= 6.1f) {
-			_vec3 = Vector3.ClampMagnitude (_vec3Target - _transPlayer.position, speed);
-			_playerControl.Move (_vec3);
+			_vec3Step = Vector3.ClampMagnitude (_vec3Target - _transPlayer.position, speed);
+			_playerControl.Move (_vec3Step);
 		}else{
 			SetPlayerStatus (PLAYER_DEAD);
 		}

@@ -38,7 +38,7 @@ public class doctor : MonoBehaviour {
 	CharacterController _playerControl;
 	Animation _aniPlayer;
 	int _playerStatus;
-	Vector3 _vec3;
+	Vector3 _vec3Step;
 	const int PLAYER_IDLE=0;
 	const int PLAYER_WALK=1;
 	const int PLAYER_FASHI=2;
@@ -168,8 +168,8 @@ public class doctor : MonoBehaviour {
 		// step is within 0.1 after six steps (0.5 − 0.42 = 0.08), and arrival is handled on the
 		// next step.
 		if (Mathf.Abs (Vector3.Distance (_transPlayer.position, _vec3Target)) >= 0.1f) {
-			_vec3 = Vector3.ClampMagnitude (_vec3Target - _transPlayer.position, speed);
-			_playerControl.Move (_vec3);
+			_vec3Step = Vector3.ClampMagnitude (_vec3Target - _transPlayer.position, speed);
+			_playerControl.Move (_vec3Step);
 		}else if(_playerStatus==PLAYER_RESET){
 			Debug.Log(_playerStatus);
 			_isRESET=true;

@@ -22,7 +22,7 @@ public class rotate : MonoBehaviour
     private Vector3 _vec3Target;
     private Vector3 _start;
     private int _playerStatus;
-    private Vector3 _vec3;
+    private Vector3 _vec3Step;
     private CharacterController _playerControl;
     private EasyAR.VideoPlayerBehaviour player;
     public GUIStyle SubtitleStyle;
@@ -128,7 +128,7 @@ public class rotate : MonoBehaviour
     {
         if (Mathf.Abs(Vector3.Distance(_transPlayer.position, _camera.position)) >= 3.1f)
         {
-            _vec3 = Vector3.ClampMagnitude(_vec3Target - _transPlayer.position, speed);
+            _vec3Step = Vector3.ClampMagnitude(_vec3Target - _transPlayer.position, speed);
             _transPlayer.position = Vector3.MoveTowards(_transPlayer.position, _camera.position, Time.deltaTime * speed);
         }
     }
