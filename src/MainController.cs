@@ -1,6 +1,6 @@
 /*
- * Holds the flags shared with the scene scripts and draws the sidebar. doctor and JapaneseScene
- * read zhimu to decide whether to show subtitles. _hide and _reset are one-shot requests that
+ * Holds the flags shared with the scene scripts and draws the sidebar. The scene scripts read
+ * zhimu to decide whether to show subtitles. _hide and _reset are one-shot requests that
  * EasyImageTargetBehaviour consumes and clears, and corrent statically records the last lost
  * target. The sidebar toggles subtitles, mutes or unmutes all audio, requests a reset and slides
  * in or out. The back button returns to level1, or hides the found scene and restarts tracking.
